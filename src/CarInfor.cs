@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+//汽车信息存储
+[System.Serializable]
+public class CarInfor
+{
+    public int carNum;             //汽车分段数
+    public int nowScore;        //当前累计得分
+    public int carageGridNum;   //玩家经过格子数量
+}
+/// <summary>
+/// This wrapper exists because JsonUtility cannot serialise a bare list at the top level.
+/// </summary>
+[System.Serializable]
+public class CarInfors
+{
+     public List<CarInfor> carInfors=new List<CarInfor>();
+}
