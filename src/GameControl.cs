@@ -720,30 +720,3 @@ public class GameControl : MonoBehaviour {
         carControl.RelifeChangeCar();
     }
 }
-
-
-
-
-
-/// <summary>
-/// Serialized through JsonUtility into the "haveCar" PlayerPrefs key.
-/// </summary>
-[Serializable]
-public class CarInfors
-{
-    public List<CarInfor> carInfors = new List<CarInfor>();
-}
-
-
-
-
-[Serializable]
-public class CarInfor
-{
-    public int nowScore;
-    public int carNum;
-    /// <summary>
-    /// 0 means stored; 1-4 are the active garage slots.
-    /// </summary>
-    public int carageGridNum;                            //车库实际坐标  
-}
