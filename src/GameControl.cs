@@ -657,7 +657,7 @@ public class GameControl : MonoBehaviour {
 
     /// <summary>
     /// addNum is 1 for a win and 0 for a loss, and is added to the saved level. The bar counts up
-    /// levelNum points per frame, so it can pass earnScore. gameOverButtons[1] is shown when the
+    /// levelNum points per frame and stops at earnScore. gameOverButtons[1] is shown when the
     /// score meets the previous level's goal, and [0] otherwise.
     /// </summary>
     IEnumerator GameOvering(int addNum)
@@ -671,7 +671,7 @@ public class GameControl : MonoBehaviour {
         gameOverPanel.SetActive(true);
         while (gameScore < earnScore)
         {
-            gameScore += levelNum;
+            gameScore = Mathf.Min(gameScore + levelNum, earnScore);
             float sliderNum = gameScore / (levelNum * 50f);
             sliderNum = Mathf.Clamp(sliderNum, 0, 1);
             gameOverSlider.value = sliderNum;
