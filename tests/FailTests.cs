@@ -54,10 +54,10 @@ public class FailTests : GameTest
         Assert.Contains("reLifePanel", screen);
         Assert.DoesNotContain("noThanksButton", screen);
         Assert.Contains("noThanksButton", Play("wait 2", "show"));
-        string crashed = Car.carchild.name;
+        string crashed = Car.carchild.gameObject.name;
         Play("tap GameRelife", "wait 1.5");
         Assert.Null(Police());
-        Assert.Equal(crashed, Car.carchild.name);
+        Assert.Equal(crashed, Car.carchild.gameObject.name);
         Assert.False(Car.gameIsOver);
         Assert.Contains("remainText: 9", Play("down", "drift 180", "up", "show"));
         GameControl game = Game;
