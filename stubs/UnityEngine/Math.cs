@@ -60,8 +60,6 @@ namespace UnityEngine
             }
             return current + toTarget / distance * maxDistanceDelta;
         }
-
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
     public struct Quaternion
