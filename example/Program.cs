@@ -87,7 +87,8 @@ public static class Program
     }
 
     /// <summary>
-    /// The screen: what each active object shows, the car, and the tagged colliders near it.
+    /// The screen: what each active object shows, under its parent's name, the car, and the tagged
+    /// colliders near it.
     /// </summary>
     static string Show(GameControl game)
     {
@@ -97,7 +98,8 @@ public static class Program
             string shown = obj.GetComponent<Text>()?.text ?? obj.GetComponent<Slider>()?.value.ToString("0.##", CultureInfo.InvariantCulture) ?? obj.GetComponent<Image>()?.sprite?.name;
             if (shown != null)
             {
-                screen.AppendLine(obj.name + ": " + shown);
+                Transform parent = obj.transform.parent;
+                screen.AppendLine((parent == null ? "" : parent.gameObject.name + "/") + obj.name + ": " + shown);
             }
         }
         if (game != null)

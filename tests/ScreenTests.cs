@@ -30,7 +30,7 @@ public class ScreenTests : GameTest
         Assert.Equal("30分", Tile(5).transform.Find("carText").GetComponent<Text>().text);
 
         string card = Play("tap GarageCarClick 2", "wait 0.5", "show");
-        Assert.Contains("carQualityImage: tier3\nsizeSlider: 1\nspeedSlider: 1\ncarImage: 13\nneedScore: 赢得:60分", card);
+        Assert.Contains("carInfor/carQualityImage: tier3\ncarInfor/sizeSlider: 1\ncarInfor/speedSlider: 1\ncarInfor/carImage: 13\ncarInfor/needScore: 赢得:60分", card);
         Play("tap GarageCarClickToSmall", "wait 0.5");
         Assert.False(Game.carInfor.gameObject.activeSelf);
         Assert.Equal(13, Tile(2).carNum);
