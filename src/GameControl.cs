@@ -227,7 +227,7 @@ public class GameControl : MonoBehaviour {
                 this.carInfor.Find("needScore").GetComponent<Text>().text = "赢得:" + carInfor.nowScore + "分";
                 carInforBg.SetActive(true);
                 this.carInfor.gameObject.SetActive(true);
-                Vector3 worldPos = new Vector3(Screen.width/2, Screen.width / 2, 0);
+                Vector3 worldPos = new Vector3(Screen.width/2, Screen.height / 2, 0);
                 StartCoroutine(CarClik(this.carInfor,worldPos));
             }
         }

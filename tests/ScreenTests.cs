@@ -31,6 +31,7 @@ public class ScreenTests : GameTest
 
         string card = Play("tap GarageCarClick 2", "wait 0.5", "show");
         Assert.Contains("carInfor/carQualityImage: tier3\ncarInfor/sizeSlider: 1\ncarInfor/speedSlider: 1\ncarInfor/carImage: 13\ncarInfor/needScore: 赢得:60分", card);
+        Assert.Equal(new Vector3(Screen.width / 2, Screen.height / 2, 0), Game.carInfor.position);
         Play("tap GarageCarClickToSmall", "wait 0.5");
         Assert.False(Game.carInfor.gameObject.activeSelf);
         Assert.Equal(13, Tile(2).carNum);
