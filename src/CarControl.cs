@@ -157,18 +157,18 @@ public class CarControl : MonoBehaviour
             isBrake = false;
             carAnimator.enabled = false;
             //测试汽车与车道的夹角
-            float temp = Vector3.Angle(carControl.forward, Vector3.forward);
-            Vector3 temp2 = Vector3.Cross(carControl.forward, Vector3.forward);
-            temp *= Mathf.Sign(Vector3.Dot(temp2, Vector3.up));
+            float signedAngle = Vector3.Angle(carControl.forward, Vector3.forward);
+            Vector3 cross = Vector3.Cross(carControl.forward, Vector3.forward);
+            signedAngle *= Mathf.Sign(Vector3.Dot(cross, Vector3.up));
             //朝左则角度取反，否则正确对比
             if (isLeft)
             {
-                temp *= -1;
+                signedAngle *= -1;
                 isLeft = false;
             }
-            float _angle = Mathf.Abs(temp);
+            float angle = Mathf.Abs(signedAngle);
             //停车成功(数值通过面向车道时获取)
-            if (_angle > 135 || temp > 0)
+            if (angle > 135 || signedAngle > 0)
             {
                 //判断游戏结束
                 if (insCarNum < 10)
@@ -176,13 +176,13 @@ public class CarControl : MonoBehaviour
                     //评价字符串
                     string perfect = "666";
                     //完美停泊
-                    if (_angle > 178 && _angle < 182)
+                    if (angle > 178 && angle < 182)
                     {
                         perfect = "完美！+" + insCarScore[insCarNum]*2;
                         isPerfect = 2;
                     }
                     //优秀停泊
-                    else if ((_angle > 170 && _angle < 178)||(_angle > 182 && _angle < 190))
+                    else if ((angle > 170 && angle < 178)||(angle > 182 && angle < 190))
                     {
                         perfect = "优秀！+" + (int)(insCarScore[insCarNum]*1.5f);
                         isPerfect = 1;
@@ -200,9 +200,9 @@ public class CarControl : MonoBehaviour
                         //刹车音乐
                         brakeMusic.Stop();
                         //评载汽车信息预制物实例化
-                        GameObject temp3 = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
-                        temp3.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = perfect;
-                        Destroy(temp3, 10f);
+                        GameObject carInforTip = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
+                        carInforTip.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = perfect;
+                        Destroy(carInforTip, 10f);
 
                         Debug.Log("换车");
                         carchild.parent = null;
@@ -234,7 +234,7 @@ public class CarControl : MonoBehaviour
 
             }
             //无校摇晃
-            else if (_angle < 20)
+            else if (angle < 20)
             {
                 Debug.Log("摇晃");
                 gameIsOver = true;
@@ -246,7 +246,7 @@ public class CarControl : MonoBehaviour
                 topSpeed = speedLine;
             }
             //翻滚
-            else if (_angle <= 135)
+            else if (angle <= 135)
             {
                 Debug.Log("翻滚");
                 gameIsOver = true;
@@ -423,8 +423,8 @@ public class CarControl : MonoBehaviour
                 carAnimator.enabled = false;
                 topSpeed = 0;
                 //评载汽车信息预制物实例化
-                GameObject temp3 = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
-                temp3.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = "禁止停车！";
+                GameObject carInforTip = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
+                carInforTip.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = "禁止停车！";
                 PoliceCarCome();
                 // noChangeCar stops the pending or next car swap until a revive clears it.
                 noChangeCar = true;
@@ -439,10 +439,10 @@ public class CarControl : MonoBehaviour
                 Debug.Log("碰撞结束！");
                 topSpeed = 0;
                 //评载汽车信息预制物实例化
-                GameObject temp3 = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
-                temp3.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = "哗啦啦！";
-                GameObject temp4 = Instantiate(explosion, carchild.position, Quaternion.identity);
-                Destroy(temp4, 10);
+                GameObject carInforTip = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
+                carInforTip.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = "哗啦啦！";
+                GameObject explosionEffect = Instantiate(explosion, carchild.position, Quaternion.identity);
+                Destroy(explosionEffect, 10);
                 carAnimator.enabled = false;
                 PoliceCarCome();
                 noChangeCar = true;
@@ -463,10 +463,10 @@ public class CarControl : MonoBehaviour
             Debug.Log("碰撞结束！");
             topSpeed = 0;
             //评载汽车信息预制物实例化
-            GameObject temp3 = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
-            temp3.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = "哗啦啦！";
-            GameObject temp4 = Instantiate(explosion, carchild.position, Quaternion.identity);
-            Destroy(temp4, 10);
+            GameObject carInforTip = Instantiate(carInforT, new Vector3(0, carchild.position.y, carchild.position.z) + Vector3.up * 18, Quaternion.identity);
+            carInforTip.transform.Find("Panel").Find("tishi1").GetComponent<Text>().text = "哗啦啦！";
+            GameObject explosionEffect = Instantiate(explosion, carchild.position, Quaternion.identity);
+            Destroy(explosionEffect, 10);
             carAnimator.enabled = false;
             PoliceCarCome();
             noChangeCar = true;
