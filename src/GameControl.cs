@@ -315,13 +315,13 @@ public class GameControl : MonoBehaviour {
     IEnumerator CarClik(Transform carInfor,Vector3 worldPos)
     {
         isChange = true;
-        float diantance = Vector3.Distance(worldPos, carInfor.position);
-        while (diantance > 1f|| carInfor.localScale.x < 1f)
+        float distance = Vector3.Distance(worldPos, carInfor.position);
+        while (distance > 1f|| carInfor.localScale.x < 1f)
         {
             yield return null;
             carInfor.position = Vector3.MoveTowards(carInfor.transform.position, worldPos, 2000 * Time.deltaTime);
             carInfor.localScale = Vector3.MoveTowards(carInfor.localScale, new Vector3(1.1f, 1.1f, 1.1f),20* Time.deltaTime);
-            diantance = Vector3.Distance(worldPos, carInfor.position);
+            distance = Vector3.Distance(worldPos, carInfor.position);
         }
         isChange = false;
     }
@@ -511,16 +511,16 @@ public class GameControl : MonoBehaviour {
     IEnumerator ScrollStopTest(int chooseNum)
     {
         yield return new WaitForSeconds(0.3f);
-        int HaveCarNum = -1;
+        int haveCarNum = -1;
         for (int i = 0; i < carInfors.carInfors.Count; i++)
         {
             if (carInfors.carInfors[i].carNum == chooseNum)
             {
-                HaveCarNum = i;
+                haveCarNum = i;
                 break;
             }
         }
-        if (HaveCarNum < 0)
+        if (haveCarNum < 0)
         {
             CarInfor carInfo = new CarInfor();
             carInfo.carNum = chooseNum;
@@ -544,30 +544,30 @@ public class GameControl : MonoBehaviour {
         else
         {
             Text needScoretext = earnAwardCarInfor.Find("needScore").GetComponent<Text>();
-            needScoretext.text = "赢得:" + carInfors.carInfors[HaveCarNum].nowScore + "分";
-            int addScroce = 0;
+            needScoretext.text = "赢得:" + carInfors.carInfors[haveCarNum].nowScore + "分";
+            int addScore = 0;
             if (chooseNum < 9)
             {
                 earnAddScoreText.text = "+" + 6;
-                addScroce = 6;
+                addScore = 6;
             }
             else if (chooseNum < 13)
             {
                 earnAddScoreText.text = "+" + 9;
-                addScroce = 9;
+                addScore = 9;
             }
             else if (chooseNum < 17)
             {
                 earnAddScoreText.text = "+" + 18;
-                addScroce = 18;
+                addScore = 18;
             }
             earnAddScoreText.gameObject.SetActive(true);
-            while (addScroce > 0)
+            while (addScore > 0)
             {
                 yield return new WaitForSeconds(0.2f);
-                carInfors.carInfors[HaveCarNum].nowScore++;
-                needScoretext.text = "赢得:" + carInfors.carInfors[HaveCarNum].nowScore + "分";
-                addScroce--;
+                carInfors.carInfors[haveCarNum].nowScore++;
+                needScoretext.text = "赢得:" + carInfors.carInfors[haveCarNum].nowScore + "分";
+                addScore--;
             }
             string jsonStr = JsonUtility.ToJson(carInfors);
             PlayerPrefs.SetString("haveCar", jsonStr);
@@ -632,7 +632,7 @@ public class GameControl : MonoBehaviour {
         earnScore += addscore;
         earnScoreText.text = earnScore + "分"; 
         float sliderNum = earnScore / (levelNum * 50f);   
-        sliderNum = Mathf.Clamp(sliderNum, 0, 1); ;
+        sliderNum = Mathf.Clamp(sliderNum, 0, 1);
         earnScoreSlider.value = sliderNum;
         if (earnScore > levelNum * 50)
         {
