@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 (the roll-over), 11 and 12: failed turns, the police, revive and restart.
+/// Failed turns: the roll-over, crashes, no-parking, the police, revive and restart.
 /// </summary>
 public class FailTests : GameTest
 {

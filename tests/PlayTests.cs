@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 5-10: driving and camera, endless road, brake, release, scoring and level end.
+/// Driving and camera, endless road, brake, release, scoring and level end.
 /// </summary>
 public class PlayTests : GameTest
 {

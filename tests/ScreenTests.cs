@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 13-15: garage, prize draw and back key.
+/// The garage, prize draw and back key.
 /// </summary>
 public class ScreenTests : GameTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-4: loading screen, game start, tutorial and start button.
+/// The loading screen, game start, tutorial and start button.
 /// </summary>
 public class StartTests : GameTest
 {
