@@ -356,7 +356,6 @@ public class CarControl : MonoBehaviour
     {
         brakeMusic.Stop();
         Debug.Log("警车来了");
-        Vector3 carPosition = carchild.position;
         // The police car spawns 200 units ahead and drives back to stop 6 units short of the
         // target.
         Vector3 policeCarInsPos = new Vector3(targetCar.position.x, targetCar.position.y, targetCar.position.z + 200);
